@@ -1,0 +1,21 @@
+using System;
+
+namespace TeltaNix.DiffuseX {
+    /// <summary>
+    /// Serializable so JSON of a list of promoted apps can fill it.
+    /// </summary>
+    [Serializable]
+    public class DiffuseData {
+        public DiffuseApp[] apps;
+    }
+
+    [Serializable]
+    public class DiffuseApp
+    {
+        public string name;
+        public string app_id;
+        public string icon_url;
+        public string image_url;
+        public string market_url;
+    }
+}
