@@ -120,9 +120,12 @@ namespace TeltaNix.UI
         public virtual void OnCloseEnded()
         {
             // Deactivating runs OnDisable first, which unsubscribes this page, so it gets no close
-            // notice for itself.
+            // notice for itself, and with no other page open nobody listens.
             gameObject.SetActive(false);
-            CloseEnded(gameObject);
+            if (CloseEnded != null)
+            {
+                CloseEnded(gameObject);
+            }
         }
 
         protected virtual void OnOpenEnded(GameObject obj)
