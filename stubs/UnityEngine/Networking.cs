@@ -40,7 +40,6 @@ namespace UnityEngine.Networking
         public void StopHost()
         {
             MatchService.End(matchInfo.networkId);
-            NetworkServer.active = false;
             matchInfo = null;
         }
 
@@ -54,11 +53,9 @@ namespace UnityEngine.Networking
 
     public static class NetworkServer
     {
-        public static bool active;
-
+        // No network is used, so listening always succeeds
         public static bool Listen(MatchInfo matchInfo, int listenPort)
         {
-            active = true;
             return true;
         }
     }
