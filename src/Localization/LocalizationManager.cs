@@ -41,6 +41,12 @@ namespace TeltaNix.Localization
             OnFileRead(Encoding.UTF8.GetString(bytes));
         }
 
+        // With no translation file every key answers itself, so the game still starts
+        public void OnFileReadFailed(string filePath)
+        {
+            localizedText = new Dictionary<string, string>();
+        }
+
         public bool IsReady()
         {
             return localizedText != null;

@@ -108,12 +108,19 @@ namespace TeltaNix.Utils
                 WWW www = new WWW(filePath);
                 yield return www;
 
-                if (readRequest.response != null)
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    // A failed download is reported as failed, not as the text or bytes it got
+                    Debug.LogError("Cannot download file [" + filePath + "]: " + www.error);
+                    if (readRequest.response != null)
+                    {
+                        readRequest.response.OnFileReadFailed(filePath);
+                    }
+                }
+                else if (readRequest.response != null)
                 {
                     if (readRequest.type == typeof(string))
                     {
-                        // Download errors are not checked, so a failed request still reports the
-                        // text or bytes it got to the response.
                         readRequest.response.OnFileRead(www.text);
                     }
                     else if (readRequest.type == typeof(byte[]))
@@ -121,6 +128,7 @@ namespace TeltaNix.Utils
                         readRequest.response.OnFileRead(www.bytes);
                     }
                 }
+                www.Dispose();
             }
             else
             {
@@ -128,21 +136,33 @@ namespace TeltaNix.Utils
                 {
                     if (readRequest.response != null)
                     {
-                        if (readRequest.type == typeof(string))
+                        try
                         {
-                            readRequest.response.OnFileRead(File.ReadAllText(filePath));
+                            if (readRequest.type == typeof(string))
+                            {
+                                readRequest.response.OnFileRead(File.ReadAllText(filePath));
+                            }
+                            else if (readRequest.type == typeof(byte[]))
+                            {
+                                readRequest.response.OnFileRead(File.ReadAllBytes(filePath));
+                            }
                         }
-                        else if (readRequest.type == typeof(byte[]))
+                        catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                         {
-                            readRequest.response.OnFileRead(File.ReadAllBytes(filePath));
+                            // A locked or denied file is reported, and the reads after it still run
+                            Debug.LogError("Cannot read file [" + filePath + "]: " + e.Message);
+                            readRequest.response.OnFileReadFailed(filePath);
                         }
                     }
                 }
                 else
                 {
-                    // A missing local file is only logged; the response is never called, so
-                    // callers waiting on it keep waiting.
+                    // A missing local file is logged and reported to the response as failed
                     Debug.LogError("Cannot find file [" + filePath + "]");
+                    if (readRequest.response != null)
+                    {
+                        readRequest.response.OnFileReadFailed(filePath);
+                    }
                 }
             }
 

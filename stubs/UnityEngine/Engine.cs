@@ -245,7 +245,7 @@ namespace UnityEngine
     }
 
     // Reads a file:// URL from disk, or an http(s) URL through HttpClient, while frames go on
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task<byte[]> download;
@@ -270,6 +270,17 @@ namespace UnityEngine
         public string text
         {
             get { return Encoding.UTF8.GetString(bytes); }
+        }
+
+        // Null unless the download failed
+        public string error
+        {
+            get { return download.IsFaulted ? download.Exception.InnerException.Message : null; }
+        }
+
+        // The download holds nothing native, so there is nothing more to release
+        public void Dispose()
+        {
         }
     }
 

@@ -17,10 +17,15 @@ namespace TeltaNix.Tests
     {
         void LoadScene(string items, ROFLSettings settings)
         {
-            File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "test.json"), "{\"items\":[" + items + "]}");
+            // With no items there is no translation file
+            string fileName = items == null ? "missing.json" : "test.json";
+            if (items != null)
+            {
+                File.WriteAllText(Path.Combine(Application.streamingAssetsPath, fileName), "{\"items\":[" + items + "]}");
+            }
             GameObject managers = Make("Managers");
             managers.AddComponent<FileReader>();
-            managers.AddComponent<LocalizationManager>().fileName = "test.json";
+            managers.AddComponent<LocalizationManager>().fileName = fileName;
             managers.AddComponent<ROFLManager>().settings = settings;
             managers.AddComponent<AdsManager>();
             managers.AddComponent<ServicesManager>();
@@ -44,11 +49,13 @@ namespace TeltaNix.Tests
         }
 
         [Fact]
-        public void WithoutSettingsOrDebugKeyOnlyErrorsAreLogged()
+        public void WithoutSettingsOrTranslationFileTheGameStartsAndOnlyErrorsAreLogged()
         {
-            LoadScene("{\"key\":\"TITLE\",\"value\":\"Hello\"}", null);
+            LoadScene(null, null);
             Assert.Contains("Please assign ROFLSettings...", log.ToString());
             Frames(3);
+            Assert.Contains("missing.json", log.ToString());
+            Assert.Equal("TITLE", LocalizationManager.instance.GetLocalizedValue("TITLE"));
             Assert.True(ServicesManager.instance.initialized);
             ROFLManager.Log("debug line");
             ROFLManager.LogError("error line");
@@ -127,6 +134,7 @@ namespace TeltaNix.Tests
     public class FileReaderTests : SceneTest, IFileReadResponse
     {
         readonly List<object> read = new List<object>();
+        readonly List<string> failed = new List<string>();
 
         void IFileReadResponse.OnFileRead(string text)
         {
@@ -138,8 +146,13 @@ namespace TeltaNix.Tests
             read.Add(bytes);
         }
 
+        void IFileReadResponse.OnFileReadFailed(string filePath)
+        {
+            failed.Add(Path.GetFileName(filePath));
+        }
+
         [Fact]
-        public void QueuedReadsAreDeliveredOneAtATimeAndAMissingFileIsOnlyLogged()
+        public void QueuedReadsAreDeliveredOneAtATimeAndAMissingFileIsReportedAsFailed()
         {
             string folder = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(folder, "text.txt"), "text");
@@ -159,6 +172,28 @@ namespace TeltaNix.Tests
             Assert.Equal("text", read.OfType<string>().Single());
             Assert.Equal(new byte[] { 1, 2 }, read.OfType<byte[]>().Single());
             Assert.Contains("missing.txt", log.ToString());
+            Assert.Equal("missing.txt", failed.Single());
+        }
+
+        [Fact]
+        public void FailedDownloadAndUnreadableFileAreReportedAndLaterReadsGoOn()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            string locked = Path.Combine(folder, "locked.txt");
+            File.WriteAllText(locked, "locked");
+            File.WriteAllText(Path.Combine(folder, "next.txt"), "next");
+            GameObject reader = Make("Reader");
+            reader.AddComponent<FileReader>();
+            reader.SetActive(true);
+            using (new FileStream(locked, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                FileReader.instance.ReadText(new Uri(folder).AbsoluteUri, "gone.txt", this);
+                FileReader.instance.ReadText(folder, "locked.txt", this);
+                FileReader.instance.ReadText(folder, "next.txt", this);
+                Until(() => read.Count == 1 && failed.Count == 2);
+            }
+            Assert.Equal("next", read.Single());
+            Assert.Equal(new[] { "gone.txt", "locked.txt" }, failed.OrderBy(name => name));
         }
     }
 }
