@@ -35,13 +35,12 @@ public class SimpleMatchMaker : MonoBehaviour {
         if (success)
         {
             match.Log("Create match succeeded");
-            MatchInfo hostInfo = matchInfo;
             // The server listens on the relay port from the match info before the host starts, and
             // the access token is registered for this network id so relay traffic is accepted.
-            NetworkServer.Listen(hostInfo, matchInfo.port);
+            NetworkServer.Listen(matchInfo, matchInfo.port);
             Utility.SetAccessTokenForNetwork(matchInfo.networkId, matchInfo.accessToken);
             networkManager.isHost = true;
-            networkManager.StartHost(hostInfo);
+            networkManager.StartHost(matchInfo);
         }
         else
         {
@@ -82,10 +81,9 @@ public class SimpleMatchMaker : MonoBehaviour {
     {
         if (success)
         {
-            MatchInfo hostInfo = matchInfo;
             Utility.SetAccessTokenForNetwork(matchInfo.networkId, matchInfo.accessToken);
             networkManager.isClient = true;
-            networkManager.StartClient(hostInfo);
+            networkManager.StartClient(matchInfo);
         }
         else
         {
